@@ -1,0 +1,122 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Triangulator
+{
+    private List<Vector2> m_points = new List<Vector2>();
+
+    public Triangulator(Vector2[] points)
+    {
+        m_points = new List<Vector2>(points);
+    }
+    /// <summary>
+    /// 三角形剖分
+    /// </summary>
+    /// <returns></returns>
+    public int[] Triangulate()
+    {
+        List<int> indices = new List<int>();
+        int n = m_points.Count;
+        if (n < 3)
+            return indices.ToArray();
+        int[] V = new int[n];
+        // V is always walked counter-clockwise: clockwise input is reversed, so the corner test in
+        // Snip works for either winding.
+        if (Area() > 0)
+            for (int v = 0; v < n; v++)
+                V[v] = v;
+        else
+            for (int v = 0; v < n; v++)
+                V[v] = (n - 1) - v;
+        int nv = n;
+        // Guard: after 2*nv tries with no ear found, which happens with crossing or degenerate
+        // outlines, the triangles found so far are returned.
+        int count = 2 * nv;
+        for (int v = nv - 1; nv > 2;)
+        {
+            if ((count--) <= 0)
+                return indices.ToArray();
+            int u = v;
+            if (nv <= u) u = 0;
+            v = u + 1;
+            if (nv <= v) v = 0;
+            int w = v + 1;
+            if (nv <= w) w = 0;
+            if (Snip(u, v, w, nv, V))
+            {
+                int a, b, c, s, t;
+                a = V[u];
+                b = V[v];
+                c = V[w];
+                indices.Add(a);
+                indices.Add(b);
+                indices.Add(c);
+                // Removes the ear tip v by shifting the later entries left.
+                for (s = v, t = v + 1; t < nv; s++, t++)
+                    V[s] = V[t];
+                nv--;
+                count = 2 * nv;
+            }
+        }
+        // Reversing the whole list also flips each triangle, so a,b,c becomes c,b,a and
+        // counter-clockwise triangles in x,y come out clockwise.
+        indices.Reverse();
+        return indices.ToArray();
+    }
+
+    private float Area()
+    {
+        int n = m_points.Count;
+        float A = 0.0f;
+        // Shoelace sum, positive for counter-clockwise with y up. Example: (0,0),(1,0),(1,1),(0,1)
+        // gives 1.
+        for (int p = n - 1, q = 0; q < n; p = q++)
+        {
+            Vector2 pval = m_points[p];
+            Vector2 qval = m_points[q];
+            A += pval.x * qval.y - qval.x * pval.y;
+        }
+        return (A * 0.5f);
+    }
+
+    private bool Snip(int u, int v, int w, int n, int[] V)
+    {
+        int p;
+        Vector2 A = m_points[V[u]];
+        Vector2 B = m_points[V[v]];
+        Vector2 C = m_points[V[w]];
+        // Rejects reflex and collinear corners: the cross product of AB and AC must be above
+        // Epsilon.
+        if (Mathf.Epsilon > (((B.x - A.x) * (C.y - A.y)) - ((B.y - A.y) * (C.x - A.x))))
+            return false;
+        for (p = 0; p < n; p++)
+        {
+            // Compares positions in V, not points, so a duplicate point at another index is still
+            // tested.
+            if ((p == u) || (p == v) || (p == w))
+                continue;
+            Vector2 P = m_points[V[p]];
+            if (InsideTriangle(A, B, C, P))
+                return false;
+        }
+        return true;
+    }
+
+    private bool InsideTriangle(Vector2 A, Vector2 B, Vector2 C, Vector2 P)
+    {
+        float ax, ay, bx, by, cx, cy, apx, apy, bpx, bpy, cpx, cpy;
+        float bCROSSap, cCROSSbp, aCROSScp;
+        ax = C.x - B.x; ay = C.y - B.y;
+        bx = A.x - C.x; by = A.y - C.y;
+        cx = B.x - A.x; cy = B.y - A.y;
+        apx = P.x - A.x; apy = P.y - A.y;
+        bpx = P.x - B.x; bpy = P.y - B.y;
+        cpx = P.x - C.x; cpy = P.y - C.y;
+        aCROSScp = ax * cpy - ay * cpx;
+        cCROSSbp = cx * bpy - cy * bpx;
+        bCROSSap = bx * apy - by * apx;
+        // Points on an edge count as inside, so a vertex touching the candidate triangle blocks
+        // it.
+        return ((aCROSScp >= 0.0f) && (bCROSSap >= 0.0f) && (cCROSSbp >= 0.0f));
+    }
+}
