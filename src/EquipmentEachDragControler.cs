@@ -181,7 +181,7 @@ public class EquipmentEachDragControler : UIDragDropItem
         {
             // Dropping on a filled cell targets that cell's grid point. CheckEachBox returns 1 for
             // the bag; a negative value rejects the drop.
-            vector2 = each.info.pointVec2;
+            vector2 = each.info.pointVec2 + each.transform.parent.GetComponent<EquipmentUIObj>().info.point;
 
             index = PlayerEntity.instanse.equipmentControler.CheckEachBox(each.info);
             isbag = index == 1;

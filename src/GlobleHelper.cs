@@ -1,8 +1,6 @@
 using Excel2Json;
 using UnityEngine;
 using Utility;
-using LocalModels.Bean;
-using DragonBones;
 
 public static class GlobleHelper
 {

@@ -45,8 +45,26 @@ public class NewElixirPanel : SingletonMonoBehaviour<NewElixirPanel>
         gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// Slots fill from the front: a click on an empty slot takes the first free one, a click on a
+    /// carried herb replaces it.
+    /// </summary>
     public void SelectElixir(ElixirUIObj select)
     {
+        var slots = SingletonMonoBehaviour<BoxMapManager>.Instance.currElixirPanel.elixirUiObjs;
+        int index = select.elixir == null ? player.usedElixir.Count : slots.IndexOf(select);
+        if (index < player.usedElixir.Count)
+        {
+            player.usedElixir[index] = elixir;
+        }
+        else
+        {
+            player.usedElixir.Add(elixir);
+        }
+        slots[index].InitUIObj(elixir);
+        ClosePanel();
+        callback();
+        PlayerDateConfig.currData.Save();
     }
 
    

@@ -40,7 +40,7 @@ public class NewRecipePanel:MonoBehaviour
     public void Use_Click()
     {
         var type = recipe.type;
-        Singleton<EventManager>.Instance.DispatchEvent(EventID.RecipeAlter);
+        Singleton<EventManager>.Instance.DispatchEvent(EventID.RecipeAlter, recipe);
         ClosePanel();
         callback();
     }

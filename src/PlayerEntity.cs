@@ -16,7 +16,7 @@ public class PlayerEntity {
     public int[] passedTalents;
     public ulong exp = 0;
     [UnityEngine.SerializeField]
-    private System.Collections.Generic.List<Elixir> usedElixir = new System.Collections.Generic.List<Elixir>();
+    public System.Collections.Generic.List<Elixir> usedElixir = new System.Collections.Generic.List<Elixir>();
 
     public EquipmentControler equipmentControler = new EquipmentControler();
 
