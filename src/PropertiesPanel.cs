@@ -87,9 +87,9 @@ public class PropertiesPanel : MonoBehaviour
             timer += Time.deltaTime;
             if (timer > moveTime)
             {
-                // This keeps a reference to player.talents, not a copy, so oldValue follows later
-                // changes to the talents.
-                oldValue = player.talents;
+                // A copy: the next tween writes its start values into oldValue, which must not be
+                // the talents themselves.
+                oldValue = (int[])player.talents.Clone();
                 for (int i = 0; i < boxes.Count; i++)
                 {
                     boxes[i].value = oldValue[i];
