@@ -106,7 +106,7 @@ public class BoardTests
         player.exp = 7;
         data.gametime = 9;
         Do("click BoxMapManager/backBtn");
-        Assert.True(Play.Active("StartPanel/continuBtn"));
+        Assert.True(Active("StartPanel/continuBtn"));
 
         var saved = new PlayerBasicData();
         Assert.Equal(9ul, saved.gametime);
@@ -143,7 +143,7 @@ public class BoardTests
         Assert.Equal(30ul, Gain(0, BoxType.Water));
         Assert.Equal(10ul, Gain(3, BoxType.Wood));
         var absorbed = new BoxEntity { type = BoxType.Water };
-        Assert.Null(player.equipmentControler.GetEachBox(Vector2Int.zero + new Vector2Int(0, 4)).AcrossBox(absorbed));
+        Assert.Null(player.equipmentControler.GetEachBox(new Vector2Int(0, 4)).AcrossBox(absorbed));
         Assert.True(absorbed.isAbsorb);
     }
 

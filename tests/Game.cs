@@ -37,7 +37,7 @@ public static class Play
         foreach (var command in commands)
         {
             var answer = Program.Command(command);
-            Assert.DoesNotContain("no ", answer.Substring(0, Math.Min(3, answer.Length)));
+            Assert.False(answer.StartsWith("no "), answer);
         }
     }
 

@@ -1,7 +1,7 @@
 // Stand-in for the NGUI asset's tweens: UITweener runs from its start to its end over its duration
 // during frames (after its delay, along its curve), then turns itself off and calls onFinished.
-// TweenAlpha, TweenPosition and TweenScale apply the value; UIPlayTween plays the tweens of a target
-// and calls its own onFinished when all of them have ended.
+// TweenAlpha, TweenPosition and TweenScale apply the value; UIPlayTween plays the tweens on its own
+// object and calls its own onFinished when all of them have ended.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -98,8 +98,6 @@ public class TweenScale : UITweener
 
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public bool includeChildren;
     public bool resetOnPlay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
@@ -107,10 +105,8 @@ public class UIPlayTween : MonoBehaviour
 
     public void Play(bool forward)
     {
-        var target = tweenTarget != null ? tweenTarget : gameObject;
         playing.Clear();
-        playing.AddRange(includeChildren ? target.GetComponentsInChildren<UITweener>(true) : new[] { target.GetComponent<UITweener>() });
-        playing.RemoveAll(tween => tween == null);
+        playing.AddRange(gameObject.GetComponents<UITweener>());
         foreach (var tween in playing)
         {
             tween.Play(forward);

@@ -42,11 +42,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Instantiate(original, null);
@@ -149,10 +144,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, true)
         {

@@ -15,11 +15,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     [Serializable]
@@ -44,11 +39,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     [Serializable]
@@ -79,11 +69,6 @@ namespace UnityEngine
         public bool Equals(Vector2Int other) { return this == other; }
         public override bool Equals(object other) { return other is Vector2Int v && this == v; }
         public override int GetHashCode() { return x * 73856093 ^ y * 19349663; }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     [Serializable]
@@ -150,11 +135,6 @@ namespace UnityEngine
 
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
-        }
     }
 
     public static class ColorUtility
