@@ -66,15 +66,19 @@ public class BoxMapManager : SingletonMonoBehaviour<BoxMapManager>
     }
 
     /// <summary>
-    /// Shows the board and fills every view from the save; an unconfirmed rank-up opens again.
+    /// Shows the board and fills every view from the save; an unconfirmed rank-up opens again. A new
+    /// game starts at day 0 and drops the last game's recipe and offers; Continue keeps them.
     /// </summary>
     public void OpenPanel()
     {
         gameObject.SetActive(true);
         m_dayTimer = 0;
-        m_currRecipe = null;
-        m_offerRecipe = null;
-        m_offerPlace = null;
+        if (data.gametime == 0)
+        {
+            m_currRecipe = null;
+            m_offerRecipe = null;
+            m_offerPlace = null;
+        }
 
         StoryPanel.Instance.InitPanel();
         propertiesPanel.InitPanel();
@@ -85,7 +89,7 @@ public class BoxMapManager : SingletonMonoBehaviour<BoxMapManager>
             currElixirPanel.elixirUiObjs[i].InitUIObj(player.usedElixir[i]);
         }
         placeUIObj.InitUIObj(data.placeEntity);
-        recipeUIObj.Init(null);
+        recipeUIObj.Init(m_currRecipe);
         enemyUIObj.gameObject.SetActive(false);
 
         Singleton<ObjectPoolManager>.Instance.DormantPool(boxObj.name);
