@@ -159,11 +159,12 @@ public static class Scene
         story.curve = Curve();
 
         board.propertiesPanel = BuildProperties(t);
+        var numObj = LabelPrefab("numObj");
         for (int id = 1; id <= 5; id++)
         {
             var move = Add<RandomMoveControler>("randomMoveControler" + id, t);
             move.id = id;
-            move.numObj = LabelPrefab("numObj");
+            move.numObj = numObj;
         }
 
         var elixirs = Add<CurrElixirPanel>("currElixirPanel", t);
