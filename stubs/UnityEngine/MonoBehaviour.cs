@@ -45,6 +45,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly int startFrame = EngineLoop.frameCount;
 
         internal Coroutine(IEnumerator routine)
         {
@@ -96,6 +97,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static bool loading;
+        internal static int frameCount;
         static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
         /// <summary>
@@ -128,9 +130,13 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>One frame: Start where due, Update, coroutines, then due invokes.</summary>
+        /// <summary>
+        /// One frame: Start where due, Update, then coroutines (those started in this frame have
+        /// already run to their first yield), then due invokes.
+        /// </summary>
         public static void Frame(float deltaTime)
         {
+            frameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             var behaviours = Running().ToList();
@@ -149,7 +155,7 @@ namespace UnityEngine
                 foreach (var coroutine in behaviour.coroutines.ToList())
                 {
                     if (!behaviour.gameObject.activeInHierarchy) break;
-                    coroutine.Step();
+                    if (coroutine.startFrame < frameCount) coroutine.Step();
                 }
                 behaviour.coroutines.RemoveAll(c => c.done);
                 foreach (var due in behaviour.invokes.Where(i => i.Key <= Time.time).ToList())

@@ -104,7 +104,7 @@ namespace UnityEngine
                 {
                     foreach (var component in each.components)
                     {
-                        EngineLoop.Call(component as MonoBehaviour, "OnDestroy");
+                        if ((component as MonoBehaviour)?.awoken == true) EngineLoop.Call((MonoBehaviour)component, "OnDestroy");
                         component.destroyed = true;
                     }
                     each.destroyed = true;
