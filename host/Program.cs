@@ -5,6 +5,7 @@
 //   wait SECONDS         runs that much game time
 //   show                 the screen as text: each label as "PATH: text", then what can be clicked
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -49,14 +50,14 @@ public static class Program
         {
             case "click" when words.Length == 2:
                 var target = Scene.Find(words[1]);
-                if (target == null || !target.activeInHierarchy) return "no active object " + words[1];
+                if (target == null || !Reachable(target)) return "no object to click at " + words[1];
                 target.SendMessage("OnClick");
                 return "clicked " + words[1];
             case "drag" when words.Length == 3:
                 var item = Scene.Find(words[1])?.GetComponent<UIDragDropItem>();
                 var surface = Scene.Find(words[2]);
-                if (item == null || !item.gameObject.activeInHierarchy) return "no drag item " + words[1];
-                if (surface == null) return "no surface " + words[2];
+                if (item == null || !Reachable(item.gameObject)) return "no drag item at " + words[1];
+                if (surface == null || !Reachable(surface)) return "no surface at " + words[2];
                 item.StartDragging();
                 item.StopDragging(surface);
                 return "dropped " + words[1] + " on " + words[2];
@@ -73,9 +74,15 @@ public static class Program
         }
     }
 
+    /// <summary>What is on the screen, in scene order.</summary>
+    static List<GameObject> Shown()
+    {
+        return Scene.roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(OnScreen).ToList();
+    }
+
     public static string Show()
     {
-        var shown = Scene.roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(OnScreen).ToList();
+        var shown = Shown();
         var labels = shown.Select(go => go.GetComponent<UILabel>()).Where(l => l != null && l.enabled)
             .Select(l => Scene.PathOf(l.gameObject) + ": " + l.text.Replace("\n", " "));
         var clickable = shown.Where(Clickable).Select(go => "[click] " + Scene.PathOf(go));
@@ -88,12 +95,35 @@ public static class Program
         return go.activeInHierarchy && Math.Abs(position.x) <= ScreenHalfWidth && Math.Abs(position.y) <= ScreenHalfHeight;
     }
 
-    /// <summary>NGUI sends clicks to objects with a collider; something there must take OnClick.</summary>
     static bool Clickable(GameObject go)
     {
-        var collider = go.GetComponent<Collider>();
         var button = go.GetComponent<UIButton>();
-        if (collider == null || !collider.enabled || (button != null && !button.isEnabled)) return false;
-        return go.GetComponents<MonoBehaviour>().Any(b => EngineLoop.Handles(b, "OnClick"));
+        return Reachable(go) && (button == null || button.isEnabled) && go.GetComponents<MonoBehaviour>().Any(b => EngineLoop.Handles(b, "OnClick"));
+    }
+
+    static int Depth(GameObject go)
+    {
+        for (var t = go.transform; t != null; t = t.parent)
+        {
+            var panel = t.GetComponent<UIPanel>();
+            if (panel != null) return panel.depth;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// NGUI hands a click to the topmost collider under the pointer: an object on the screen with a
+    /// collider is reached unless an open panel's "bg" collider lies over it (in a deeper panel, or in
+    /// the same panel depth later in the scene).
+    /// </summary>
+    static bool Reachable(GameObject go)
+    {
+        var collider = go.GetComponent<Collider>();
+        if (collider == null || !collider.enabled || !OnScreen(go)) return false;
+        var shown = Shown();
+        int index = shown.IndexOf(go);
+        int depth = Depth(go);
+        return !shown.Any(bg => bg.name == "bg" && bg != go && bg.GetComponent<Collider>() != null
+            && (Depth(bg) > depth || (Depth(bg) == depth && shown.IndexOf(bg) > index)));
     }
 }

@@ -64,6 +64,19 @@ public static class Scene
         return go;
     }
 
+    /// <summary>
+    /// A panel drawn at depth over the board; its full-screen "bg" collider, its first child, takes the
+    /// clicks meant for what lies below, as NGUI's background colliders do.
+    /// </summary>
+    static T Modal<T>(string path, Transform parent, int depth) where T : Component
+    {
+        var panel = Add<UIPanel>(path, parent);
+        panel.depth = depth;
+        Node("bg", panel.transform).AddComponent<Collider>();
+        panel.gameObject.SetActive(false);
+        return panel.GetComponent<T>() ?? panel.gameObject.AddComponent<T>();
+    }
+
     static BoxUIObj Box(string path, Transform parent = null)
     {
         var box = Add<BoxUIObj>(path, parent);
@@ -106,6 +119,7 @@ public static class Scene
         audio.soundSource = Add<AudioSource>("soundSource", audio.transform);
 
         var popup = Add<PopupPanel>("PopupPanel");
+        popup.gameObject.AddComponent<UIPanel>().depth = 10;
         popup.popupObj = Prefab("popupObj", p =>
         {
             var obj = p.gameObject.AddComponent<PopupUIObj>();
@@ -120,7 +134,7 @@ public static class Scene
             obj.tweens.resetOnPlay = true;
             obj.tweens.onFinished.Add(new EventDelegate(obj.TweenFinish));
         });
-        popup.popupMassage = Hidden("popupMassage", popup.transform);
+        popup.popupMassage = Modal<UIPanel>("popupMassage", popup.transform, 10).gameObject;
         popup.pmlabel = Label("pmlabel", popup.popupMassage.transform);
         popup.confrimlabel = Label("confrimlabel", popup.popupMassage.transform);
         popup.cancellabel = Label("cancellabel", popup.popupMassage.transform);
@@ -179,19 +193,17 @@ public static class Scene
         elixirs.elixirUiObjs = Enumerable.Range(0, 3).Select(i => ElixirSlot("elixirUiObjs" + i, elixirs.grid.transform, true)).ToList();
         Button("bagBtn", elixirs.Btn_click, elixirs.transform);
 
-        var newElixir = Add<NewElixirPanel>("newElixirPanel", t);
-        newElixir.gameObject.SetActive(false);
+        var newElixir = Modal<NewElixirPanel>("newElixirPanel", t, 5);
         newElixir.useBtn = Add<UIButton>("useBtn", newElixir.transform);
         newElixir.elixirUiObj = ElixirSlot("elixirUiObj", newElixir.transform, false);
         Button("quitBtn", newElixir.QuitBtn_Click, newElixir.transform);
         Button("retainBtn", newElixir.RetainBtn_Click, newElixir.transform);
 
         board.equipmentPanel = BuildEquipment(t);
-        var effect = Add<EquipmentEachEffectPanel>("equipmentEachEffectPanel", t);
-        effect.gameObject.SetActive(false);
+        var effect = Modal<EquipmentEachEffectPanel>("equipmentEachEffectPanel", t, 9);
         effect.sprite = Add<UISprite>("sprite", effect.transform);
         effect.label = Label("label", effect.transform);
-        Button("bg", effect.OnBGClick, effect.transform);
+        Node("bg", effect.transform).AddComponent<UIButton>().onClick.Add(new EventDelegate(effect.OnBGClick));
         board.equipmentEachEffectPanel = effect;
 
         board.placeUIObj = Place("placeUIObj", t);
@@ -215,8 +227,7 @@ public static class Scene
 
         board.luesPanel = BuildLues(t);
 
-        var newRecipe = Add<NewRecipePanel>("newRecipePanel", t);
-        newRecipe.gameObject.SetActive(false);
+        var newRecipe = Modal<NewRecipePanel>("newRecipePanel", t, 5);
         newRecipe.elixirObj = Node("elixirObj", newRecipe.transform);
         newRecipe.elixirRUiObj = Recipe("elixirRUiObj", newRecipe.elixirObj.transform);
         newRecipe.equipmentObj = Node("equipmentObj", newRecipe.transform);
@@ -226,8 +237,7 @@ public static class Scene
         Button("retainBtn", newRecipe.RetainBtn_Click, newRecipe.transform);
         board.newRecipePanel = newRecipe;
 
-        var newPlace = Add<NewPlacePanel>("newPlacePanel", t);
-        newPlace.gameObject.SetActive(false);
+        var newPlace = Modal<NewPlacePanel>("newPlacePanel", t, 5);
         newPlace.newPlaceObj = Place("newPlaceObj", newPlace.transform);
         newPlace.btns = new List<GameObject>
         {
@@ -324,18 +334,18 @@ public static class Scene
         panel.tp.duration = 0.3f;
         panel.tp.enabled = false;
 
-        panel.newequipPanel = Add<UIPanel>("newequipPanel", p);
-        panel.newequipPanel.gameObject.SetActive(false);
+        panel.newequipPanel = Modal<UIPanel>("newequipPanel", p, 5);
         panel.guideOBJ = Node("guideOBJ", panel.newequipPanel.transform);
         Button("closeBtn", panel.CloseNewEquipmentPanel, panel.newequipPanel.transform);
         Button("destoryBtn", panel.OnClick_Destory, panel.newequipPanel.transform);
-        panel.equipPoint = Add<UIPlayTween>("equipPoint", p);
+        panel.equipPoint = Add<UIPlayTween>("equipPoint", panel.newequipPanel.transform);
         var pop = panel.equipPoint.gameObject.AddComponent<TweenScale>();
         pop.from = new Vector3(0.5f, 0.5f, 1);
         pop.duration = 0.2f;
         pop.enabled = false;
         Button("bagBtn", panel.BagStageChange_Click, p);
         var destory = Add<Collider>("destoryArea", p).gameObject;
+        destory.AddComponent<UIPanel>().depth = 8;
         destory.tag = "EquipDestory";
 
         var eachBoxObj = Prefab("eachBoxObj", c =>
@@ -409,8 +419,7 @@ public static class Scene
 
     static LuesPanel BuildLues(Transform t)
     {
-        var lues = Add<LuesPanel>("luesPanel", t);
-        lues.gameObject.SetActive(false);
+        var lues = Modal<LuesPanel>("luesPanel", t, 7);
         var l = lues.transform;
         lues.des = Label("des", l);
         lues.maxValueLabel = Label("maxValueLabel", l);

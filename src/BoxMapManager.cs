@@ -92,6 +92,7 @@ public class BoxMapManager : SingletonMonoBehaviour<BoxMapManager>
         recipeUIObj.Init(m_currRecipe);
         enemyUIObj.gameObject.SetActive(false);
 
+        Singleton<ObjectPoolManager>.Instance.DormantPool(trailObj.name);
         Singleton<ObjectPoolManager>.Instance.DormantPool(boxObj.name);
         m_boxObjs.Clear();
         foreach (var box in data.boxList)
@@ -369,10 +370,26 @@ public class BoxMapManager : SingletonMonoBehaviour<BoxMapManager>
     }
 
     /// <summary>
-    /// Draws a branch from the step where it forked; when it ends, energy that reached the player gives
-    /// experience and counts for the current recipe.
+    /// Draws a branch from the step where it forked, once the energy has got there; when it ends,
+    /// energy that reached the player gives experience and counts for the current recipe.
     /// </summary>
     private void Trail(BoxEntity box, List<Vector2Int> points, List<BoxType> types, int startStep, bool reached)
+    {
+        if (startStep == 0)
+        {
+            StartTrail(box, points, types, startStep, reached);
+            return;
+        }
+        Singleton<TimerManager>.Instance.AddTimer(startStep * cbaS.movetime, () =>
+        {
+            if (gameObject.activeSelf)
+            {
+                StartTrail(box, points, types, startStep, reached);
+            }
+        }, Timer.TimerType.GameTimeUpdate);
+    }
+
+    private void StartTrail(BoxEntity box, List<Vector2Int> points, List<BoxType> types, int startStep, bool reached)
     {
         var trail = (TrailRendererObj)Singleton<ObjectPoolManager>.Instance.Acquire(trailObj, equipmentPanel.equipGrid.transform);
         trail.StartMove(types, points, startStep, () =>

@@ -21,6 +21,14 @@ public class RandomMoveControler : MonoBehaviour
     }
 
     /// <summary>
+    /// Hidden, the flights stop, so their numbers go back to the pool.
+    /// </summary>
+    private void OnDisable()
+    {
+        Singleton<ObjectPoolManager>.Instance.DormantPool(numObj.name);
+    }
+
+    /// <summary>
     /// A pooled label "str+value" leaves from, swings out towards a random point beside it and lands
     /// on target, where callback runs and the label goes back to the pool.
     /// </summary>

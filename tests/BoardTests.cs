@@ -93,7 +93,7 @@ public class BoardTests
         Wait(11.5f);
         Assert.False(Active("BoxMapManager/guidePanel/objs0"));
         Assert.True(Active("BoxMapManager/guidePanel/objs1"));
-        Do("click " + PathOf(data.boxList.First(b => b.type < BoxType.Enemy)));
+        Do("click BoxMapManager/newRecipePanel/retainBtn", "click " + PathOf(data.boxList.First(b => b.type < BoxType.Enemy)));
         Assert.False(Active("BoxMapManager/guidePanel/objs1"));
     }
 

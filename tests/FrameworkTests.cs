@@ -54,7 +54,7 @@ public class FrameworkTests
         var played = Host(save, "click StartPanel/startBtn", "wait 20", "show");
         Assert.Contains("BoxMapManager/storyPanel/rot/obj(Clone): 第1年", played);
         Assert.Contains("BoxMapManager/propertiesPanel/grid/boxes0/label: 1", played);
-        Assert.Contains("[click] BoxMapManager/map/columns", played);
+        Assert.Contains("BoxMapManager/map/columns0/boxObj(Clone)", played);
         Assert.Contains("[click] StartPanel/continuBtn", Host(save, "show"));
     }
 

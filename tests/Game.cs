@@ -61,7 +61,7 @@ public static class Play
     /// that tests choose the days.</summary>
     public static void NewGame(float dayTime = 1000)
     {
-        if (board.gameObject.activeSelf) Do("click BoxMapManager/backBtn");
+        if (board.gameObject.activeSelf) board.Back_Click();
         Do("click StartPanel/startBtn");
         if (Active("PopupPanel/popupMassage")) Do("click PopupPanel/popupMassage/confrimBtn");
         board.dayTime = dayTime;

@@ -112,7 +112,8 @@ public class ItemTests
         Assert.Equal(0, data.luesData.rerollCount);
 
         data.gametime = 2;
-        Do("click BoxMapManager/backBtn", "click StartPanel/continuBtn");
+        board.Back_Click();
+        Do("click StartPanel/continuBtn");
         Assert.True(Active("BoxMapManager/luesPanel"));
     }
 

@@ -9,7 +9,7 @@ public class LawTests
     const string Panel = "BoxMapManager/equipmentPanel/";
     const string Grid = Panel + "equipmentsPanel/equipGrid/";
     const string Bag = Panel + "bagPanel/bagGrid/";
-    const string NewCell = Panel + "equipPoint/equipObj(Clone)/eachBoxObj(Clone)#";
+    const string NewCell = Panel + "newequipPanel/equipPoint/equipObj(Clone)/eachBoxObj(Clone)#";
 
     static EquipmentControler laws { get { return player.equipmentControler; } }
 
@@ -26,8 +26,10 @@ public class LawTests
     public void ANewLawIsPlacedByDraggingAnyOfItsCells()
     {
         NewGame();
+        var under = AddBox(3, BoxType.Normal);
         var piece = OpenNewLaw(out var box);
         Assert.True(Active(Panel + "newequipPanel/guideOBJ"));
+        Assert.StartsWith("no object", Program.Command("click " + PathOf(under)));
         Do("drag " + NewCell + "1 " + Grid + "equipEmptys12");
         Assert.Same(piece, laws.equipments.Single());
         Assert.Equal(new Vector2Int(2, 3), piece.point);
@@ -71,7 +73,7 @@ public class LawTests
         OpenNewLaw(out box);
         Do("click " + Panel + "newequipPanel/destoryBtn");
         Assert.DoesNotContain(box, data.boxList);
-        Assert.False(Active(Panel + "equipPoint/equipObj(Clone)"));
+        Assert.False(Active(Panel + "newequipPanel/equipPoint/equipObj(Clone)"));
 
         OpenNewLaw(out box);
         Do("click " + Panel + "newequipPanel/closeBtn");

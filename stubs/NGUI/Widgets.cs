@@ -128,12 +128,6 @@ public class EventDelegate
     public string methodName;
     [NonSerialized] Action callback;
 
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     public EventDelegate(Action call)
     {
         target = call.Target as MonoBehaviour;

@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            foreach (var coroutine in coroutines) coroutine.stack.Clear();
+            foreach (var coroutine in coroutines) coroutine.routine = null;
             coroutines.Clear();
         }
 
@@ -44,44 +44,27 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal readonly int startFrame = EngineLoop.frameCount;
 
         internal Coroutine(IEnumerator routine)
         {
-            stack.Push(routine);
+            this.routine = routine;
         }
 
-        internal bool done { get { return stack.Count == 0; } }
+        internal bool done { get { return routine == null; } }
 
-        /// <summary>Advances to the next yield; a yielded IEnumerator runs nested first.</summary>
+        /// <summary>Runs to the next yield; an exception is logged and ends the routine.</summary>
         internal void Step()
         {
-            while (stack.Count > 0)
+            try
             {
-                var top = stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    stack.Clear();
-                    return;
-                }
-                if (!more)
-                {
-                    if (stack.Count > 0 && stack.Peek() == top) stack.Pop();
-                    continue;
-                }
-                if (top.Current is IEnumerator nested)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                return;
+                if (!routine.MoveNext()) routine = null;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                routine = null;
             }
         }
     }
@@ -118,7 +101,7 @@ namespace UnityEngine
             foreach (var go in objects.ToList())
             {
                 if (!go.activeInHierarchy) continue;
-                foreach (var behaviour in go.components.OfType<MonoBehaviour>().ToList()) Wake(behaviour);
+                foreach (var behaviour in go.components.OfType<MonoBehaviour>().Where(b => !b.awoken).ToList()) Wake(behaviour);
             }
         }
 
@@ -155,7 +138,7 @@ namespace UnityEngine
                 foreach (var coroutine in behaviour.coroutines.ToList())
                 {
                     if (!behaviour.gameObject.activeInHierarchy) break;
-                    if (coroutine.startFrame < frameCount) coroutine.Step();
+                    if (!coroutine.done && coroutine.startFrame < frameCount) coroutine.Step();
                 }
                 behaviour.coroutines.RemoveAll(c => c.done);
                 foreach (var due in behaviour.invokes.Where(i => i.Key <= Time.time).ToList())

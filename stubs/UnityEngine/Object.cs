@@ -42,11 +42,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null);
-        }
-
         /// <summary>
         /// Clones the whole hierarchy with its components; references that point inside the original
         /// point at the matching clone. The clone is named "name(Clone)" and wakes up if it is active.
