@@ -108,25 +108,12 @@ public class BoxMapManager : SingletonMonoBehaviour<BoxMapManager>
     }
 
     /// <summary>
-    /// Saves, ends the guide and goes back to the start panel. Panels left open are put aside as
-    /// Retain does, so their boxes stay on the map and nothing of this game shows in the next.
+    /// Saves, ends the guide and goes back to the start panel.
     /// </summary>
     public void Back_Click()
     {
         data.Save();
         guidePanel.ResetGuidePanel();
-        if (NewElixirPanel.Instance.gameObject.activeSelf)
-        {
-            NewElixirPanel.Instance.RetainBtn_Click();
-        }
-        if (equipmentPanel.newequipPanel.gameObject.activeSelf)
-        {
-            equipmentPanel.CloseNewEquipmentPanel();
-        }
-        newRecipePanel.RetainBtn_Click();
-        newPlacePanel.RetainBtn_Click();
-        luesPanel.gameObject.SetActive(false);
-        equipmentEachEffectPanel.OnBGClick();
         gameObject.SetActive(false);
         StartPanel.Instance.OpenPanel();
     }

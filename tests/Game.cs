@@ -57,11 +57,18 @@ public static class Play
         return go != null && go.activeInHierarchy;
     }
 
-    /// <summary>A new game from the start panel, confirming over an old save; the day clock is slowed so
-    /// that tests choose the days.</summary>
+    /// <summary>
+    /// A new game from the start panel, confirming over an old save, after answering what is open as a
+    /// player would; the day clock is slowed so that tests choose the days.
+    /// </summary>
     public static void NewGame(float dayTime = 1000)
     {
-        if (board.gameObject.activeSelf) board.Back_Click();
+        foreach (var answer in new[] { "PopupPanel/popupMassage/cancelBtn", "BoxMapManager/equipmentEachEffectPanel/bg", "BoxMapManager/luesPanel/comfirmBtn",
+            "BoxMapManager/newElixirPanel/retainBtn", "BoxMapManager/equipmentPanel/newequipPanel/closeBtn", "BoxMapManager/newRecipePanel/retainBtn", "BoxMapManager/newPlacePanel/retainBtn" })
+        {
+            if (Active(answer)) Do("click " + answer);
+        }
+        if (board.gameObject.activeSelf) Do("click BoxMapManager/backBtn");
         Do("click StartPanel/startBtn");
         if (Active("PopupPanel/popupMassage")) Do("click PopupPanel/popupMassage/confrimBtn");
         board.dayTime = dayTime;

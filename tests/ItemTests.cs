@@ -112,7 +112,9 @@ public class ItemTests
         Assert.Equal(0, data.luesData.rerollCount);
 
         data.gametime = 2;
-        board.Back_Click();
+        // As the next run starts after the player quit with the rank-up open (it covers Back).
+        board.gameObject.SetActive(false);
+        StartPanel.Instance.OpenPanel();
         Do("click StartPanel/continuBtn");
         Assert.True(Active("BoxMapManager/luesPanel"));
     }
