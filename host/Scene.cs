@@ -399,7 +399,7 @@ public static class Scene
         chart.rounds = new List<FollowRound>();
         for (int i = 0; i < 6; i++)
         {
-            var round = Add<FollowRound>("rounds" + i, chart.transform);
+            var round = Add<FollowRound>("rounds" + i, i == 0 ? chart.transform : chart.rounds[i - 1].transform);
             round.currTexture = round.gameObject.AddComponent<UITexture>();
             round.priorObj = i == 0 ? null : chart.rounds[i - 1].currTexture;
             chart.rounds.Add(round);

@@ -237,6 +237,7 @@ public class BoxMapManager : SingletonMonoBehaviour<BoxMapManager>
         if (m_offerRecipe == null && m_offerPlace == null)
         {
             Itembasic item = data.placeEntity.GetItemEntity();
+            placeUIObj.Refresh();
             if (item != null)
             {
                 m_offerRecipe = NewRecipe(item);

@@ -11,7 +11,7 @@ public class PlaceEntity
     public string placeName;
     public int goodPlaceLevel = 1;
     public int dangerLevel = 1;
-    private int placeLevel;
+    [UnityEngine.SerializeField] private int placeLevel;
     [UnityEngine.SerializeField]public List<Elixir> elixirList = new List<Elixir>();
     [UnityEngine.SerializeField] public List<Equipment> equipList = new List<Equipment>();
     /// <summary>

@@ -37,7 +37,7 @@ public class Recipe : Itembasic
     }
 
     /// <summary>
-    /// The rolled rarity and the level are not stored here; InitNeed takes its own.
+    /// Stores the level and the rarity, rolled when none is given; InitNeed is handed them again.
     /// </summary>
     public Recipe(RecipeType type, int level ,int rare = -1)
     {
@@ -46,6 +46,8 @@ public class Recipe : Itembasic
             rare = GetRare();
         }
         this.type = type;
+        this.level = level;
+        this.rare = rare;
     }
 
     public void InitNeed(List<int> talentIds,int level,int rare)

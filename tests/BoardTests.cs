@@ -105,6 +105,8 @@ public class BoardTests
         Law(Cell(1, 1, BoxType.Fire, EquipmentEffectType.None, Down));
         player.exp = 7;
         data.gametime = 9;
+        data.placeEntity = new PlaceEntity();
+        data.placeEntity.InitPlaceEntity(6);
         Do("click BoxMapManager/backBtn");
         Assert.True(Active("StartPanel/continuBtn"));
 
@@ -113,6 +115,8 @@ public class BoardTests
         Assert.Equal(7ul, saved.playerEntity.exp);
         Assert.Equal(BoxType.Water, saved.boxList.Single().type);
         Assert.Equal(new Vector2Int(1, 1), saved.playerEntity.equipmentControler.equipments.Single().list[0].pointVec2);
+        saved.placeEntity.dangerLevel = 1000;
+        Assert.InRange(saved.placeEntity.FindEnemy().level, 4, 8);
 
         Do("click StartPanel/continuBtn");
         Assert.Single(board.columns[3].GetComponentsInChildren<BoxUIObj>());

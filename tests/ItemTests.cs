@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static Play;
 
@@ -126,6 +128,9 @@ public class ItemTests
         Wait(5.2f);
         board.dayTime = 1000;
         var recipe = Offered();
+        Assert.StartsWith("凡人", board.newRecipePanel.GetComponentsInChildren<RecipeUIObj>().Single().name.text);
+        Assert.Equal(data.placeEntity.elixirList.Count.ToString(), Get<UILabel>("BoxMapManager/placeUIObj/elixirLabel").text);
+        Assert.Equal(data.placeEntity.equipList.Count.ToString(), Get<UILabel>("BoxMapManager/placeUIObj/luckLabel").text);
         Do("click BoxMapManager/newRecipePanel/useBtn");
         Assert.Same(recipe, Get<RecipeUIObj>("BoxMapManager/recipeUIObj").info);
         for (int i = 0; i < recipe.needCounts.Count; i++) recipe.needCounts[i] = i == 0 ? 2 : 0;
@@ -182,7 +187,16 @@ public class ItemTests
         data.placeEntity.equipList.Clear();
         Wait(5.2f);
         var offered = Get<PlaceUIObj>("BoxMapManager/newPlacePanel/newPlaceObj").placeEntity;
+        offered.boxwidgets = new[] { 1, 1, 1, 1, 1, 1 };
         Do("click BoxMapManager/newPlacePanel/useBtn");
+        Wait(0.6f);
+        // Each slice of the pie starts where the one before it ends.
+        for (int i = 0; i < 6; i++)
+        {
+            var turn = board.placeUIObj.cchart.rounds[i].transform.rotation;
+            var expected = Quaternion.Euler(new Vector3(0, 0, 60 * i));
+            Assert.True(Math.Abs(turn.z * expected.z + turn.w * expected.w) > 0.999f, "slice " + i);
+        }
         Assert.Same(offered, data.placeEntity);
         Assert.Same(offered, board.placeUIObj.placeEntity);
         Assert.Equal(offered.placeName, Get<UILabel>("BoxMapManager/placeUIObj/name").text);
