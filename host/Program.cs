@@ -1,7 +1,7 @@
 // The example host: loads the scene, runs frames at a fixed step and reads typed commands from
 // standard input, one a line, until end of input or "quit":
 //   click PATH           a click on that object, as NGUI sends it
-//   drag PATH SURFACE    picks up that drag item and drops it on that surface
+//   drag PATH SURFACE    picks up that drag item and drops it on that surface, or over nothing for "-"
 //   wait SECONDS         runs that much game time
 //   show                 the screen as text: each label as "PATH: text", then what can be clicked
 using System;
@@ -55,9 +55,9 @@ public static class Program
                 return "clicked " + words[1];
             case "drag" when words.Length == 3:
                 var item = Scene.Find(words[1])?.GetComponent<UIDragDropItem>();
-                var surface = Scene.Find(words[2]);
+                var surface = words[2] == "-" ? null : Scene.Find(words[2]);
                 if (item == null || !Reachable(item.gameObject)) return "no drag item at " + words[1];
-                if (surface == null || !Reachable(surface)) return "no surface at " + words[2];
+                if (words[2] != "-" && (surface == null || !Reachable(surface))) return "no surface at " + words[2];
                 item.StartDragging();
                 item.StopDragging(surface);
                 return "dropped " + words[1] + " on " + words[2];
