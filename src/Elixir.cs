@@ -34,10 +34,10 @@ public class Elixir : Itembasic
     /// </summary>
     public bool Upgrade()
     {
-        talentIds.Clear();
-        addCounts.Clear();
-        if (rare != 5)
+        if (rare < 6)
         {
+            talentIds.Clear();
+            addCounts.Clear();
             Init(rare + 1);
             return true;
         }

@@ -193,11 +193,11 @@ public class EquipmentEachBox
         else
         {
             selectVectors = new List<UnityEngine.Vector2Int> { UnityEngine.Vector2Int.down, UnityEngine.Vector2Int.left, UnityEngine.Vector2Int.right };
-            if (pointVec2.x > 2)
+            if (pointVec2.x >= 2)
             {
                 selectVectors.Remove(UnityEngine.Vector2Int.right);
             }
-            else if (pointVec2.x < -2)
+            else if (pointVec2.x <= -2)
             {
                 selectVectors.Remove(UnityEngine.Vector2Int.left);
             }
@@ -239,13 +239,12 @@ public class EquipmentEachBox
             }
             if (effectType == EquipmentEffectType.Split)
             {
-                // A split picks 2 or 3 exits; Range(0, Count - 1) never chooses the last remaining
-                // option.
+                // A split picks 2 or 3 different exits from the remaining options.
                 int count = UnityEngine.Random.value < 0.9f ? 2 : 3;
                 fingerVec2s.Clear();
                 for (int i = 0; i < count; i++)
                 {
-                    int weightRandId = UnityEngine.Random.Range(0, selectVectors.Count - 1);
+                    int weightRandId = UnityEngine.Random.Range(0, selectVectors.Count);
                     fingerVec2s.Add(selectVectors[weightRandId]);
                     selectVectors.RemoveAt(weightRandId);
                 }

@@ -24,6 +24,7 @@ public class EquipmentEachDragControler : UIDragDropItem
     }
 
     private Vector3 dragStartVec3;
+    private Transform dragStartParent;
 
     protected override void Awake()
     {
@@ -40,6 +41,7 @@ public class EquipmentEachDragControler : UIDragDropItem
 
         // Saved so a rejected drop can return the piece to where it started.
         dragStartVec3 = equipmentObj.transform.localPosition;
+        dragStartParent = equipmentObj.transform.parent;
 
         // Tell the UI Root that we're being dragged
         if (!draggedItems.Contains(this)) draggedItems.Add(this);
@@ -91,8 +93,7 @@ public class EquipmentEachDragControler : UIDragDropItem
     }
 
     /// <summary>
-    /// The surface is read after the base release logic, so a null surface would throw at
-    /// CompareTag.
+    /// The surface is read after the base release logic; a release over no surface snaps back.
     /// </summary>
     protected override void OnDragDropRelease(GameObject surface)
     {
@@ -151,7 +152,7 @@ public class EquipmentEachDragControler : UIDragDropItem
 
         // Dropping on the destroy area removes the equipment, recycles its view and closes the
         // new-equipment prompt if this was that piece.
-        if (surface.CompareTag("EquipDestory"))
+        if (surface != null && surface.CompareTag("EquipDestory"))
         {
             PlayerEntity.instanse.equipmentControler.RemoveEquip(equipment);
             Singleton<ObjectPoolManager>.Instance.Recycle(equipmentObj);
@@ -161,8 +162,8 @@ public class EquipmentEachDragControler : UIDragDropItem
         }
 
 
-        var empty = surface.GetComponent<EmptyBoxUIObj>();
-        var each = surface.GetComponent<EquipmentEachBoxUIObj>();
+        var empty = surface != null ? surface.GetComponent<EmptyBoxUIObj>() : null;
+        var each = surface != null ? surface.GetComponent<EquipmentEachBoxUIObj>() : null;
 
         bool isCanDrag = false;
         Vector2Int vector2 = Vector2Int.zero;
@@ -205,10 +206,10 @@ public class EquipmentEachDragControler : UIDragDropItem
 
         }
 
-        // A failed placement snaps back to the saved local position, even though the piece may now
-        // be under another parent.
+        // A failed placement snaps back to the saved parent and local position.
         if (!isCanDrag)
         {
+            equipmentObj.transform.parent = dragStartParent;
             equipmentObj.transform.localPosition = dragStartVec3;
         }
         else

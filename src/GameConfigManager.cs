@@ -79,6 +79,7 @@ public class GameConfigManager : Singleton<GameConfigManager>
         {
             Debug.LogError(Application.streamingAssetsPath + "文件不存在" + gameConfigPath);
             Debug.LogError(loader.error);
+            loader.Dispose();
             yield break;
         }
         {
@@ -86,6 +87,7 @@ public class GameConfigManager : Singleton<GameConfigManager>
             // starting with "//" are skipped; "\r" is removed so files with CRLF line endings
             // parse too.
             string[] loaded_text = loader.text.Split('\n');
+            loader.Dispose();
             for (int t = 0; t < loaded_text.Length; t++)
             {
                 if (loaded_text[t] == null || loaded_text[t] == "" || (loaded_text[t].IndexOf("//") == 0))

@@ -78,7 +78,7 @@ public class JsonTool : Singleton<JsonTool>
             }
             //判断是否可以序列化list的字段
             object[] attributesList = fd.GetCustomAttributes(typeof(SerializeTool.SerializeListField), false);
-            if (attributesList != null && attributesList.Length > 0)
+            if (attributesList != null && attributesList.Length > 0 && fd.GetValue(serObject) != null)
             {
                 //取出字段list
                 //得到字段的值(list)

@@ -48,7 +48,7 @@ public class SavePlayerData
         talents = PlayerEntity.instanse.passedTalents.ToArray<int>();
         // Application.version must parse as a float, such as "1.2". A version like "1.2.3" throws
         // FormatException.
-        versionId = float.Parse(Application.version);
+        versionId = float.Parse(Application.version, System.Globalization.CultureInfo.InvariantCulture);
     }
 }
 

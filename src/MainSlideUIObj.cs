@@ -27,6 +27,7 @@ public class MainSlideUIObj : MonoBehaviour
     public void InitObj(ulong exp, ulong maxExp,bool setf = true)
     {
         expLabel.text =setf? exp.ToString() + "/" + maxExp.ToString():exp.ToString();
+        StopAllCoroutines();
         expSlider.value = (1.0f * exp) / (1.0f * maxExp);
         oldexp = exp;
         oldmaxExp = maxExp;

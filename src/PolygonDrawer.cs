@@ -7,6 +7,7 @@ public class PolygonDrawer : MonoBehaviour
 
     MeshRenderer mRenderer;
     MeshFilter mFilter;
+    Mesh msh;
 
     void Start()
     {
@@ -37,7 +38,9 @@ public class PolygonDrawer : MonoBehaviour
         }
         Triangulator tr = new Triangulator(vertxs);
         int[] indics = tr.Triangulate();
-        Mesh msh = new Mesh();
+        // One mesh is kept and refilled, so no mesh is left behind each frame.
+        if (msh == null) msh = new Mesh();
+        msh.Clear();
         msh.vertices = vertxs3;
         msh.triangles = indics;
         // Components are fetched or added once and then cached.

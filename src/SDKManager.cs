@@ -128,7 +128,7 @@ public class SDKManager : Singleton<SDKManager>
         public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
         {
             Debug.Log($"ADSDK - 奖励发放有效-{rewardName}-{rewardVerify}-{rewardAmount}");
-            Instance.rewardVerify = true;
+            Instance.rewardVerify = rewardVerify;
 
             Instance.TalkingDataGAOnEvent(ADRewardVerify, Instance.talkingDataDic, Instance.talkingDataKey);
         }

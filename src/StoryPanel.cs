@@ -80,10 +80,10 @@ public class StoryPanel : SingletonMonoBehaviour<StoryPanel>
             tpa.ResetToBeginning();
             tpa.PlayForward();
 
-            if (i > 7)
+            if (i == 8)
             {
-                // Labels past index 7 are recycled after the 0.5 s fade. The variable is captured
-                // because i changes as the loop goes on.
+                // A label is recycled 0.5 s after it first passes index 7, once. The variable is
+                // captured because i changes as the loop goes on.
                 Singleton<TimerManager>.Instance.AddTimer(0.5f, () =>
                 {
                     Singleton<ObjectPoolManager>.Instance.Recycle(bufilabel.GetComponent<IPoolObject>());

@@ -86,6 +86,21 @@ public class BoardTests
     }
 
     [Fact]
+    public void StoryLinesPastEightLeaveOnceWhenLinesComeFast()
+    {
+        NewGame();
+        var story = StoryPanel.Instance;
+        while (story.list.Count < 9) story.AddLabel("a");
+        Wait(0.3f);
+        story.AddLabel("b");
+        Wait(0.3f);
+        story.AddLabel("c");
+        Wait(0.3f);
+        Assert.Equal("c", story.list[0].text);
+        Assert.True(story.list[0].gameObject.activeSelf);
+    }
+
+    [Fact]
     public void GuideShowsItsTwoSteps()
     {
         NewGame(1);

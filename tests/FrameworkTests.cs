@@ -186,6 +186,10 @@ public class FrameworkTests
         Assert.Equal(1, back.saves);
         Assert.Equal(6, back.player.level);
         Assert.Equal(new[] { 2, 9 }, back.rolls.Select(r => r.level));
+
+        holder.rolls = null;
+        Singleton<JsonTool>.Instance.SerializeToJson(holder);
+        Assert.DoesNotContain(holder.infos, info => info.fieldName == "rolls");
     }
 
     [Fact]
@@ -201,7 +205,10 @@ public class FrameworkTests
         drawer.vertices = new[] { new Vector3(0, 0), new Vector3(2, 0), new Vector3(2, 2), new Vector3(0, 2) }
             .Select(p => { var t = new GameObject("v").transform; t.localPosition = p; return t; }).ToArray();
         Wait(0.05f);
-        Assert.Equal(6, drawer.GetComponent<MeshFilter>().mesh.triangles.Length);
+        var mesh = drawer.GetComponent<MeshFilter>().mesh;
+        Assert.Equal(6, mesh.triangles.Length);
+        Wait(0.05f);
+        Assert.Same(mesh, drawer.GetComponent<MeshFilter>().mesh);
     }
 
     [Fact]

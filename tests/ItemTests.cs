@@ -57,6 +57,13 @@ public class ItemTests
         Assert.Null(board.currElixirPanel.elixirUiObjs[0].elixir);
         Wait(2);
         Assert.False(Active("BoxMapManager/randomMoveControler2/numObj(Clone)"));
+
+        var top = new Elixir(new int[6], 5);
+        Assert.True(top.Upgrade());
+        Assert.Equal(6, top.rare);
+        Assert.False(top.Upgrade());
+        Assert.Equal(6, top.rare);
+        Assert.Equal(32, top.addCounts.Sum());
     }
 
     [Fact]

@@ -30,6 +30,9 @@ public class LawTests
         var piece = OpenNewLaw(out var box);
         Assert.True(Active(Panel + "newequipPanel/guideOBJ"));
         Assert.StartsWith("no object", Program.Command("click " + PathOf(under)));
+        Do("drag " + NewCell + "1 -");
+        Assert.Empty(laws.equipments);
+        Assert.Equal(Vector3.zero, Scene.Find(Panel + "newequipPanel/equipPoint/equipObj(Clone)").transform.localPosition);
         Do("drag " + NewCell + "1 " + Grid + "equipEmptys12");
         Assert.Same(piece, laws.equipments.Single());
         Assert.Equal(new Vector2Int(2, 3), piece.point);

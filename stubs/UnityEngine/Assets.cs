@@ -85,6 +85,11 @@ namespace UnityEngine
         public byte[] bytes { get { return load.IsCompletedSuccessfully ? load.Result : new byte[0]; } }
 
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
+
+        /// <summary>The stand-in holds no native request; the loaded bytes go with the object.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     public class TextAsset : Object
@@ -179,6 +184,12 @@ namespace UnityEngine
     {
         public Vector3[] vertices;
         public int[] triangles;
+
+        public void Clear()
+        {
+            vertices = new Vector3[0];
+            triangles = new int[0];
+        }
     }
 
     public class Renderer : Component
