@@ -55,7 +55,7 @@ public static class Program
                 return "clicked " + words[1];
             case "drag" when words.Length == 3:
                 var item = Scene.Find(words[1])?.GetComponent<UIDragDropItem>();
-                var surface = words[2] == "-" ? null : Scene.Find(words[2]);
+                var surface = Scene.Find(words[2]);
                 if (item == null || !Reachable(item.gameObject)) return "no drag item at " + words[1];
                 if (words[2] != "-" && (surface == null || !Reachable(surface))) return "no surface at " + words[2];
                 item.StartDragging();

@@ -59,7 +59,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient http = new HttpClient();
-        readonly Task<byte[]> load;
+        Task<byte[]> load;
 
         public WWW(string url)
         {
@@ -86,9 +86,10 @@ namespace UnityEngine
 
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
-        /// <summary>The stand-in holds no native request; the loaded bytes go with the object.</summary>
+        /// <summary>Lets go of the loaded bytes; the request reads as empty after.</summary>
         public void Dispose()
         {
+            load = Task.FromResult(new byte[0]);
         }
     }
 
