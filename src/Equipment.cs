@@ -134,13 +134,13 @@ public class Equipment : Itembasic
             // Steps from the previous cell along one of its exits.
             UnityEngine.Vector2Int fingerIn = equipmentEachBox.fingerVec2s[UnityEngine.Random.Range(0, equipmentEachBox.fingerVec2s.Count)];
             UnityEngine.Vector2Int pointVec2 = equipmentEachBox.pointVec2 + fingerIn;
-            foreach (EquipmentEachBox steup in list)
+            foreach (EquipmentEachBox placed in list)
             {
                 // When the new point collides with an existing cell, the previous cell is removed,
                 // two cells are put back into the count and any effect is refunded, then the chain
                 // grows again from the new tail. The loop returns right after Remove, so the
                 // foreach is not carried on over the changed list.
-                if (steup.pointVec2 == pointVec2)
+                if (placed.pointVec2 == pointVec2)
                 {
                     list.Remove(equipmentEachBox);
                     lastCount += 2;
@@ -174,7 +174,7 @@ public class EquipmentEachBox
     public EquipmentEffectType effectType;
     [UnityEngine.SerializeField] public List<UnityEngine.Vector2Int> fingerVec2s = new List<UnityEngine.Vector2Int>();
     public bool isEnd;
-    public EquipmentEachBox(UnityEngine.Vector2Int pointVec2, UnityEngine.Vector2Int fingetIn, BoxType boxType, bool haveEffect, bool isEnd, bool isStart,int rare)
+    public EquipmentEachBox(UnityEngine.Vector2Int pointVec2, UnityEngine.Vector2Int fingerIn, BoxType boxType, bool haveEffect, bool isEnd, bool isStart,int rare)
     {
         this.pointVec2 = pointVec2;
         this.boxType = boxType;
@@ -211,10 +211,10 @@ public class EquipmentEachBox
             }
         }
         // The reverse of the entry step is removed so that a cell never points straight back.
-        fingetIn = -fingetIn;
-        if (selectVectors.Contains(fingetIn))
+        fingerIn = -fingerIn;
+        if (selectVectors.Contains(fingerIn))
         {
-            selectVectors.Remove(fingetIn);
+            selectVectors.Remove(fingerIn);
         }
         fingerVec2s.Add(selectVectors[UnityEngine.Random.Range(0, selectVectors.Count)]);
 

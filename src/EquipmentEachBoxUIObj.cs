@@ -34,59 +34,59 @@ public class EquipmentEachBoxUIObj : MonoBehaviourPoolBasic
 
         // End cells use the end arrow set and the other set is hidden; arrow i points along
         // fingerVec2s[i].
-        var tempObjs = info.isEnd ? endArrows : normalArrows;
-        var tempObjs2 = info.isEnd ? normalArrows : endArrows;
+        var shownArrows = info.isEnd ? endArrows : normalArrows;
+        var hiddenArrows = info.isEnd ? normalArrows : endArrows;
 
 
-        for (int i = 0; i < tempObjs.Count; i++)
+        for (int i = 0; i < shownArrows.Count; i++)
         {
             if (i < info.fingerVec2s.Count)
             {
-                tempObjs[i].SetActive(true);
+                shownArrows[i].SetActive(true);
                 // Rotation goes counter-clockwise in 45 degree steps starting from up, so (-1,1)
                 // is 45 and (1,1) is 315. Any other vector keeps the previous rotation.
                 if (info.fingerVec2s[i] == Vector2Int.up)
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
                 }
                 else if (info.fingerVec2s[i] == new Vector2Int(-1, 1))
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 45));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 45));
                 }
                 else if (info.fingerVec2s[i] == Vector2Int.left)
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 90));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 90));
                 }
                 else if (info.fingerVec2s[i] == new Vector2Int(-1, -1))
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 135));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 135));
                 }
                 else if (info.fingerVec2s[i] == Vector2Int.down)
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
                 }
                 else if (info.fingerVec2s[i] == new Vector2Int(1, -1))
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 225));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 225));
                 }
                 else if (info.fingerVec2s[i] == Vector2Int.right)
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 270));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 270));
                 }
                 else if (info.fingerVec2s[i] == Vector2Int.one)
                 {
-                    tempObjs[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 315));
+                    shownArrows[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 315));
                 }
             }
             else
             {
-                tempObjs[i].SetActive(false);
+                shownArrows[i].SetActive(false);
             }
         }
 
-        for (int i = 0; i < tempObjs2.Count; i++)
+        for (int i = 0; i < hiddenArrows.Count; i++)
         {
-            tempObjs2[i].SetActive(false);
+            hiddenArrows[i].SetActive(false);
         }
 
         // Only Absorb has a cell icon; all other effects get an empty sprite name.

@@ -30,7 +30,7 @@ public class EquipmentPanel : MonoBehaviour
     public TweenPosition tp;
 
     private Equipment newEquip;
-    private EquipmentUIObj equipobj;
+    private EquipmentUIObj newEquipObj;
     private System.Action callback;
 
     public GameObject guideOBJ;
@@ -114,7 +114,7 @@ public class EquipmentPanel : MonoBehaviour
         BagStageChange(true);
 
 
-        equipobj = temp;
+        newEquipObj = temp;
 
 
     }
@@ -138,7 +138,7 @@ public class EquipmentPanel : MonoBehaviour
         if (newEquip != null)
         {
 
-            Singleton<ObjectPoolManager>.Instance.Recycle(equipobj);
+            Singleton<ObjectPoolManager>.Instance.Recycle(newEquipObj);
             newEquip = null;
 
         }
@@ -209,7 +209,7 @@ public class EquipmentPanel : MonoBehaviour
         if (newEquip != null)
         {
 
-            Singleton<ObjectPoolManager>.Instance.Recycle(equipobj);
+            Singleton<ObjectPoolManager>.Instance.Recycle(newEquipObj);
             newEquip = null;
 
         }

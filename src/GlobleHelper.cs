@@ -8,18 +8,18 @@ public static class GlobleHelper
     /// Name of the step before: (3,2) gives (3,1), (3,0) gives (2,0), meaning stage 0 of the level
     /// below, not its top stage.
     /// </summary>
-    public static string GetlastLevelName(int level,int smellLevel)
+    public static string GetlastLevelName(int level,int smallLevel)
     {
-        smellLevel--;
-        if (smellLevel<0)
+        smallLevel--;
+        if (smallLevel<0)
         {
-            smellLevel = 0;
+            smallLevel = 0;
             level--;
         }
-        return GetLevelName(level, smellLevel);
+        return GetLevelName(level, smallLevel);
     }
 
-    public static string GetLevelName(int level,int smellLevel)
+    public static string GetLevelName(int level,int smallLevel)
     {
         // When the config holds more entries than level, stages 0–3 get fixed suffixes and any
         // other stage adds none. Otherwise the stage is numbered from 1, e.g. stage 2 gives "3阶".
@@ -27,7 +27,7 @@ public static class GlobleHelper
         string str = Singleton<ConfigDataManager>.Instance.GetConfigData<LevelAttributeConfig>(level).name;
         if (twoMode)
         {
-            switch (smellLevel)
+            switch (smallLevel)
             {
                 case 0:
                     str = str + "初阶";
@@ -47,12 +47,12 @@ public static class GlobleHelper
         }
         else
         {
-            str = str + (smellLevel + 1) + "阶";
+            str = str + (smallLevel + 1) + "阶";
         }
         return str;
     }
 
-    public static string ToTimeString(this ulong l, bool ignorSEA = true, bool addOneYear =true)
+    public static string ToTimeString(this ulong l, bool ignoreSeason = true, bool addOneYear =true)
     {
         // 60 units per year, split into 12 slices of 5, three slices per season. Example: l=130
         // with addOneYear gives year 3; 130%60=10, slice 2, spring. With addOneYear off and l<60
@@ -66,7 +66,7 @@ public static class GlobleHelper
         {
             r+=string.Format("第{0}年 ",y);
         }
-        if (!ignorSEA)
+        if (!ignoreSeason)
         {
             switch (a)
             {

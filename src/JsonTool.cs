@@ -13,7 +13,7 @@ using System.Collections.Generic;
 public class JsonTool : Singleton<JsonTool>
 {
 
-    private List<System.Object> mSerializeObjctList = new List<System.Object>();
+    private List<System.Object> mSerializeObjectList = new List<System.Object>();
     public object currOperateObject;
 
     /// <summary>
@@ -25,25 +25,25 @@ public class JsonTool : Singleton<JsonTool>
     {
         currOperateObject = serObject;
         // The visited list is reset once per top-level call; it is what stops recursion.
-        mSerializeObjctList.Clear();
-        return SerializeFilde(serObject);
+        mSerializeObjectList.Clear();
+        return SerializeFields(serObject);
     }
 
     /// <summary>
     /// 把一个对象中的所有字段进行序列化
     /// </summary>
     /// <param name="t"></param>
-    private string SerializeFilde(SerializeTool.ISerialize serObject)
+    private string SerializeFields(SerializeTool.ISerialize serObject)
     {
         // Any object already visited in this call, whether reached through a loop or through a
         // second reference, is written flat without its nested fields.
-        if (mSerializeObjctList.Contains(serObject))
+        if (mSerializeObjectList.Contains(serObject))
         {
             Debug.LogError("存在一个类的循环，请不要使用循环嵌套，json我法解析" + serObject.GetType());
             return JsonUtility.ToJson(serObject);
         }
 
-        mSerializeObjctList.Add(serObject);
+        mSerializeObjectList.Add(serObject);
         // Objects without a serializeFieldInfo list get plain JsonUtility output and no nested
         // handling.
         if (serObject.serializeFieldInfo == null)
@@ -108,7 +108,7 @@ public class JsonTool : Singleton<JsonTool>
         SerializeTool.SerializeFieldInfo fieldInfo = new SerializeTool.SerializeFieldInfo();
         if (obj != null)
         {
-            string json = SerializeFilde(obj);
+            string json = SerializeFields(obj);
             fieldInfo.fieldName = fieldName;
             // typeName comes from Type.ToString(), which loading resolves with Type.GetType;
             // without an assembly name that finds only types in the calling assembly or mscorlib.
@@ -133,7 +133,7 @@ public class JsonTool : Singleton<JsonTool>
         // FromJson fills the plain fields, including serializeFieldInfo, before nested fields are
         // rebuilt from it.
         T obj = JsonUtility.FromJson<T>(json);
-        DeserializeFilde(obj);
+        DeserializeFields(obj);
         return obj;
     }
 
@@ -142,11 +142,11 @@ public class JsonTool : Singleton<JsonTool>
 
         // No parsing here: the object must already carry a filled serializeFieldInfo.
         currOperateObject = serValueObj;
-        DeserializeFilde(serValueObj);
+        DeserializeFields(serValueObj);
     }
 
     //进行反序列化
-    private void DeserializeFilde(object objectValue)
+    private void DeserializeFields(object objectValue)
     {
 
         //1、对象转化为ISerialize
@@ -170,16 +170,16 @@ public class JsonTool : Singleton<JsonTool>
             {
                 continue;
             }
-            object filedObj = Activator.CreateInstance(type);
+            object fieldObj = Activator.CreateInstance(type);
 
             // ScriptableObject entries are skipped, leaving that field as loaded.
-            if (filedObj is ScriptableObject)
+            if (fieldObj is ScriptableObject)
             {
                 continue;
             }
-            JsonUtility.FromJsonOverwrite(info.json, filedObj);
+            JsonUtility.FromJsonOverwrite(info.json, fieldObj);
             //进行递归
-            DeserializeFilde(filedObj);
+            DeserializeFields(fieldObj);
 
             //判断是不是list对象
             object[] attributesList = fi.GetCustomAttributes(typeof(SerializeTool.SerializeListField), false);
@@ -187,15 +187,15 @@ public class JsonTool : Singleton<JsonTool>
             {
                 // List entries are appended to the list already on the object, so it must exist;
                 // items already in it are kept.
-                object fileList = fi.GetValue(objectValue);
+                object fieldList = fi.GetValue(objectValue);
                 //调用list的add方法
-                MethodInfo methodInfo = fileList.GetType().GetMethod("Add");
-                methodInfo.Invoke(fileList, new object[] { filedObj });
+                MethodInfo methodInfo = fieldList.GetType().GetMethod("Add");
+                methodInfo.Invoke(fieldList, new object[] { fieldObj });
             }
             else
             {
                 //给保存的字段赋值
-                fi.SetValue(objectValue, filedObj);
+                fi.SetValue(objectValue, fieldObj);
             }
         }
     }

@@ -93,7 +93,7 @@ public class LuesPanel : MonoBehaviour
             doubleBtns[i].gameObject.SetActive(false);
         }
         var timer = 0f;
-        var maxvv = 0;
+        var total = 0;
         while (true)
         {
             timer += Time.deltaTime;
@@ -101,11 +101,11 @@ public class LuesPanel : MonoBehaviour
                 // Snap to the exact targets, because the curve step truncates to int and may stop
                 // one short.
                 oldValue = data.values.ToArray();
-                maxvv = 0;
+                total = 0;
                 for (int i = 0; i < objs.Count; i++)
                 {
                     objs[i].value = oldValue[i];
-                    maxvv += oldValue[i];
+                    total += oldValue[i];
                     // Tripling is offered once per rank-up: after isDouble is set, no stat shows
                     // the button again.
                     if (!data.isDouble && objs[i].value > 5)
@@ -113,18 +113,18 @@ public class LuesPanel : MonoBehaviour
                         doubleBtns[i].gameObject.SetActive(true);
                     }
                 }
-                oldmaxValue = maxvv;
-                maxValueLabel.text = "共提升元素认知:" + maxvv + "点";
+                oldmaxValue = total;
+                maxValueLabel.text = "共提升元素认知:" + total + "点";
                 break;
             }
-            maxvv = 0;
+            total = 0;
             for (int i = 0; i < objs.Count; i++)
             {
                 // Example: from 2 to 8 with the curve at 0.5 gives 2 + (int)(6 * 0.5) = 5.
                 objs[i].value = oldValue[i] + (int)((data.values[i] - oldValue[i]) * movecurve.Evaluate(timer / moveTime));
-                maxvv += objs[i].value;
+                total += objs[i].value;
             }
-            maxValueLabel.text = "共提升元素认知:" + maxvv + "点";
+            maxValueLabel.text = "共提升元素认知:" + total + "点";
             yield return 0;
         }
     }
@@ -209,13 +209,13 @@ public class LuesPanel : MonoBehaviour
     {
         gameObject.SetActive(false);
         PlayerEntity.instanse.AddTalent(data.values);
-        var mm = "";
+        var gains = "";
         for (int i = 0; i < data.values.Length; i++)
         {
-            mm += GlobleHelper.GetTalentStr(i + 1) + " " + data.values[i] + "↑  ";
+            gains += GlobleHelper.GetTalentStr(i + 1) + " " + data.values[i] + "↑  ";
         }
         SingletonMonoBehaviour<StoryPanel>.Instance.AddLabel(
-           "因境界提升各元素认知也提高了:\n" + mm, 20);
+           "因境界提升各元素认知也提高了:\n" + gains, 20);
         PlayerDateConfig.currData.luesData.level = -1;
         PlayerDateConfig.currData.Save();
     }

@@ -8,7 +8,7 @@ public class MainSlideUIObj : MonoBehaviour
 
     private ulong oldexp;
     private ulong oldmaxExp;
-    private bool setf;
+    private bool showMax;
     public float levelSliderMoveTime = 1f;
     public AnimationCurve levelSliderCurve;
     private Coroutine lsmCor;
@@ -21,18 +21,18 @@ public class MainSlideUIObj : MonoBehaviour
 
 
     /// <summary>
-    /// setf chooses between showing "exp/max" and exp alone. A maxExp of zero makes the slider
+    /// showMax chooses between showing "exp/max" and exp alone. A maxExp of zero makes the slider
     /// value NaN or infinite.
     /// </summary>
-    public void InitObj(ulong exp, ulong maxExp,bool setf = true)
+    public void InitObj(ulong exp, ulong maxExp,bool showMax = true)
     {
-        expLabel.text =setf? exp.ToString() + "/" + maxExp.ToString():exp.ToString();
+        expLabel.text =showMax? exp.ToString() + "/" + maxExp.ToString():exp.ToString();
         StopAllCoroutines();
         expSlider.value = (1.0f * exp) / (1.0f * maxExp);
         oldexp = exp;
         oldmaxExp = maxExp;
-        this.setf = setf;
-        RefershTex();
+        this.showMax = showMax;
+        RefreshTex();
     }
 
     /// <summary>
@@ -43,10 +43,10 @@ public class MainSlideUIObj : MonoBehaviour
     {
         if (oldexp != exp ||oldmaxExp!=maxExp)
         {
-            RefershTex();
+            RefreshTex();
             oldexp = exp;
             oldmaxExp = maxExp;
-            expLabel.text =setf? exp.ToString() + "/" + maxExp.ToString():exp.ToString();
+            expLabel.text =showMax? exp.ToString() + "/" + maxExp.ToString():exp.ToString();
             StopAllCoroutines();
             lsmCor = StartCoroutine(LevelSliderMove());
         }
@@ -55,7 +55,7 @@ public class MainSlideUIObj : MonoBehaviour
     /// <summary>
     /// Players at level 11 or below get tex1, above that tex2.
     /// </summary>
-    private void RefershTex()
+    private void RefreshTex()
     {
             if (PlayerEntity.instanse.level <= 11)
             {

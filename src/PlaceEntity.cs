@@ -71,7 +71,7 @@ public class PlaceEntity
         float value = UnityEngine.Random.value;
 
         int dis = 0;
-        int probablyCount = 0;
+        int itemCount = 0;
         int boxTypeCount = 0;   
         // A higher rarity gives more terrain energy (dis) and more item rolls; only case 4 and up
         // can pick all five terrain types.
@@ -79,32 +79,32 @@ public class PlaceEntity
         {
             case 1:
                 dis = UnityEngine.Random.Range(30, 51);
-                probablyCount = 5;
+                itemCount = 5;
                 boxTypeCount = UnityEngine.Random.Range(2, 4);
                 break;
             case 2:
                 dis = UnityEngine.Random.Range(50, 71);
-                probablyCount = 8;
+                itemCount = 8;
                 boxTypeCount = UnityEngine.Random.Range(2, 5);
                 break;
             case 3:
                 dis = UnityEngine.Random.Range(70, 81);
-                probablyCount = 10;
+                itemCount = 10;
                 boxTypeCount = UnityEngine.Random.Range(1, 5);
                 break;
             case 4:
                 dis = UnityEngine.Random.Range(80, 91);
-                probablyCount = 15;
+                itemCount = 15;
                 boxTypeCount = UnityEngine.Random.Range(1, 6);
                 break;
             case 5:
                 dis = UnityEngine.Random.Range(90, 101);
-                probablyCount = 20;
+                itemCount = 20;
                 boxTypeCount = UnityEngine.Random.Range(1, 6);
                 break;
             case 6:
                 dis = 100;
-                probablyCount = 30;
+                itemCount = 30;
                 boxTypeCount = UnityEngine.Random.Range(1, 6);
                 break;
         }
@@ -129,7 +129,7 @@ public class PlaceEntity
         
         // Only a draw under 0.1 gives an item one level above the player; every other draw gives
         // one level below.
-        for (int i = 0; i < probablyCount; i++)
+        for (int i = 0; i < itemCount; i++)
         {
             float valuei = UnityEngine.Random.value;
             Itembasic item ;
@@ -267,24 +267,24 @@ public class PlaceEntity
         float value =  UnityEngine.Random.value;
         if (value < dangerLevel * 0.005f)
         {
-            int appen = 0;
+            int levelOffset = 0;
             if (UnityEngine.Random.value < 0.1f)
             {
-                appen--;
+                levelOffset--;
             }
             else if (UnityEngine.Random.value < 0.1f)
             {
-                appen++;
+                levelOffset++;
             }
             else if (UnityEngine.Random.value < 0.01f)
             {
-                appen -= 2;
+                levelOffset -= 2;
             }
             else if (UnityEngine.Random.value < 0.01f)
             {
-                appen += 2;
+                levelOffset += 2;
             }
-            return new EnemyEntity(placeLevel + appen);
+            return new EnemyEntity(placeLevel + levelOffset);
         }
         return null;
     }

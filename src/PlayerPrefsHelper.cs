@@ -110,9 +110,9 @@ public class PlayerPrefsHelper
     {
         if (!PlayerPrefsHelper.HasKey(keyName))
         {
-            var acturalDictionary = new Dictionary<TKey, TValue>();
-            PlayerPrefsHelper.SetDictionary<TKey, TValue>(keyName,acturalDictionary);
-            return acturalDictionary;
+            var actualDictionary = new Dictionary<TKey, TValue>();
+            PlayerPrefsHelper.SetDictionary<TKey, TValue>(keyName,actualDictionary);
+            return actualDictionary;
         }
         else
             return JsonUtility.FromJson<Serialization<TKey, TValue>>(PlayerPrefsHelper.GetString(keyName)).ToDictionary();

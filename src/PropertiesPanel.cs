@@ -41,21 +41,20 @@ public class PropertiesPanel : MonoBehaviour
         RefreshPanel(false);
     }
 
-    public void RefreshPanel(bool immediate=false)
+    public void RefreshPanel(bool animate=false)
     {
-         RefreshTalent(immediate);
+         RefreshTalent(animate);
         RefreshLevel();
     }
 
     /// <summary>
-    /// Here imm being true starts the tween and false sets the values at once, which is the
-    /// opposite of what the name suggests.
+    /// True starts the tween; false sets the values at once.
     /// </summary>
-    public void RefreshTalent(bool imm = false)
+    public void RefreshTalent(bool animate = false)
     
     {
       
-        if (!imm)
+        if (!animate)
         {
             List<int> values = new List<int>();
             for (int i = 0; i < boxes.Count; ++i)

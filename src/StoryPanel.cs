@@ -34,13 +34,13 @@ public class StoryPanel : SingletonMonoBehaviour<StoryPanel>
 
     public void AddLabel(string message, int size = 20)
     {
-        var b = Singleton<ObjectPoolManager>.Instance.Acquire(obj, rot).myTran.GetComponent<UILabel>();
+        var label = Singleton<ObjectPoolManager>.Instance.Acquire(obj, rot).myTran.GetComponent<UILabel>();
         // The newest label goes at index 0, the top; older labels are pushed down.
-        list.Insert(0, b);
-        b.gameObject.transform.localPosition = Vector3.zero;
-        b.fontSize = size;
-        b.text = message;
-        var ta = b.gameObject.GetOrAddComponent<TweenAlpha>();
+        list.Insert(0, label);
+        label.gameObject.transform.localPosition = Vector3.zero;
+        label.fontSize = size;
+        label.text = message;
+        var ta = label.gameObject.GetOrAddComponent<TweenAlpha>();
         ta.from = 0;
         ta.to = 1;
         ta.delay = 0.5f;
@@ -68,7 +68,7 @@ public class StoryPanel : SingletonMonoBehaviour<StoryPanel>
 
         for(int i = 3; i < list.Count; ++i)
         {
-            var bufilabel = list[i];
+            var oldLabel = list[i];
 
             var tpa= list[i].GetOrAddComponent<TweenAlpha>(false);
             tpa.from = list[i].alpha;
@@ -86,8 +86,8 @@ public class StoryPanel : SingletonMonoBehaviour<StoryPanel>
                 // captured because i changes as the loop goes on.
                 Singleton<TimerManager>.Instance.AddTimer(0.5f, () =>
                 {
-                    Singleton<ObjectPoolManager>.Instance.Recycle(bufilabel.GetComponent<IPoolObject>());
-                    list.Remove(bufilabel);
+                    Singleton<ObjectPoolManager>.Instance.Recycle(oldLabel.GetComponent<IPoolObject>());
+                    list.Remove(oldLabel);
                 }, Timer.TimerType.GameTimeUpdate);
            }
         }
