@@ -75,11 +75,9 @@ public class CurrElixirPanel : MonoBehaviour
 
         foreach (var root in elixirUiObjs)
         {
-            var temp = root.GetComponent<Transform>();
+            root.transform.parent = grid.transform;
 
-            temp.transform.parent = grid.GetComponent<Transform>();
-
-            NGUITools.MarkParentAsChanged(temp.gameObject);
+            NGUITools.MarkParentAsChanged(root.gameObject);
         }
 
         grid.Reposition();

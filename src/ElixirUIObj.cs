@@ -59,8 +59,7 @@ public class ElixirUIObj : MonoBehaviour
             if (i < elixir.talentIds.Count)
             {
                 boxes[i].gameObject.SetActive(true);
-                var info = elixir.talentIds[i];
-                boxes[i].SetType(info);
+                boxes[i].SetType(elixir.talentIds[i]);
                 boxes[i].value = elixir.addCounts[i];
             }
             else

@@ -33,7 +33,7 @@ public class EnemyUIObj : MonoBehaviour
         attlabel.gameObject.SetActive(entity.attack>0);
         attlabel.text = entity.attack.ToString();
         // Float division: 30 hp of 120 gives 0.25. A maxHp of 0 gives NaN or infinity.
-        hpslider.value = (float)entity.hp / (float)entity.maxHp;
+        hpslider.value = (float)entity.hp / entity.maxHp;
         hplabel.text = entity.hp.ToString();
     }
 }

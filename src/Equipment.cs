@@ -118,7 +118,7 @@ public class Equipment : Itembasic
         int nextBoxTypeInt = equipmentEachBox == null ? UnityEngine.Random.Range(0, 6) : (int)equipmentEachBox.boxType;
 
         bool haveEffect = false;
-        if (lasteffect>0 && lastCount == 1 && lasteffect>0)
+        if (lasteffect>0 && lastCount == 1)
         {
             lasteffect--;
             haveEffect = true;
@@ -275,12 +275,12 @@ public class EquipmentEachBox
         if (effectType == EquipmentEffectType.Change)
         {
             // Change turns plain energy into this cell's terrain, or from a plain cell turns a
-            // terrain box (type 5 or below) plain, each at Change_Value percent.
+            // terrain box (up to Metal) plain, each at Change_Value percent.
             if (boxType!= BoxType.Normal && boxEntity.type == BoxType.Normal && UnityEngine.Random.value*100 < Change_Value)
             {
                 boxEntity.type = boxType;
             }
-            else if (boxType == BoxType.Normal && (int)boxEntity.type <= 5 && UnityEngine.Random.value * 100 < Change_Value)
+            else if (boxType == BoxType.Normal && boxEntity.type <= BoxType.Metal && UnityEngine.Random.value * 100 < Change_Value)
             {
                 boxEntity.type = boxType;
             }

@@ -58,9 +58,8 @@ public static class GlobleHelper
         // with addOneYear gives year 3; 130%60=10, slice 2, spring. With addOneYear off and l<60
         // there is no year text, so the result can be empty.
         ulong y = l / 60 + (ulong)(addOneYear?1:0);
-        ulong d = l % 60 / 5 + 1 - 1;
-        ulong a = (d)/3;
-        ulong m = l % 5;
+        ulong d = l % 60 / 5;
+        ulong a = d/3;
         string r = "";
         if (y > 0)
         {

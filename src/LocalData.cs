@@ -430,14 +430,6 @@ public class PlayerDateConfig
         // saved here.
         placeEntity = place;
 
-        List<BoxEntity> enemyBoxList = new List<BoxEntity>();
-        for(int i=0;i<boxList.Count;i++)
-        {
-            if (boxList[i].type == BoxType.Enemy)
-                enemyBoxList.Add(boxList[i]);
-                
-        }
-
         EventManager.Instance.DispatchEvent(EventID.PlaceAlter);
     }
 

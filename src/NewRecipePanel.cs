@@ -35,11 +35,10 @@ public class NewRecipePanel:MonoBehaviour
     }
 
     /// <summary>
-    /// The event is sent before ClosePanel clears recipe. The local type is not read.
+    /// The event is sent before ClosePanel clears recipe.
     /// </summary>
     public void Use_Click()
     {
-        var type = recipe.type;
         Singleton<EventManager>.Instance.DispatchEvent(EventID.RecipeAlter, recipe);
         ClosePanel();
         callback();

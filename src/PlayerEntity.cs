@@ -57,10 +57,10 @@ public class PlayerEntity {
         {
             if (level <= 11)
             {
-                return (ulong)500 * (ulong)UnityEngine.Mathf.Pow(2, level);
+                return 500 * (ulong)UnityEngine.Mathf.Pow(2, level);
             }
             else {
-                return (ulong)500 * (ulong)UnityEngine.Mathf.Pow(2, 11) * (ulong)(1 + 0.2f * (level - 11));
+                return 500 * (ulong)UnityEngine.Mathf.Pow(2, 11) * (ulong)(1 + 0.2f * (level - 11));
             }
         }
     }
@@ -70,15 +70,13 @@ public class PlayerEntity {
     /// </summary>
     public int GetTalent(int id)
     {
-        int appen = 0;
-        return talents[id - 1] + appen;
+        return talents[id - 1];
     }
 
     public int tapValue {
         get
         {
-            float value = 1;
-            return (int)value;
+            return 1;
         }
     }
 
