@@ -70,40 +70,40 @@ public class PlaceEntity
         goodPlaceLevel = GetRare();
         float value = UnityEngine.Random.value;
 
-        int dis = 0;
+        int terrainWeight = 0;
         int itemCount = 0;
         int boxTypeCount = 0;   
-        // A higher rarity gives more terrain energy (dis) and more item rolls; only case 4 and up
+        // A higher rarity gives more terrain energy and more item rolls; only case 4 and up
         // can pick all five terrain types.
         switch (goodPlaceLevel)
         {
             case 1:
-                dis = UnityEngine.Random.Range(30, 51);
+                terrainWeight = UnityEngine.Random.Range(30, 51);
                 itemCount = 5;
                 boxTypeCount = UnityEngine.Random.Range(2, 4);
                 break;
             case 2:
-                dis = UnityEngine.Random.Range(50, 71);
+                terrainWeight = UnityEngine.Random.Range(50, 71);
                 itemCount = 8;
                 boxTypeCount = UnityEngine.Random.Range(2, 5);
                 break;
             case 3:
-                dis = UnityEngine.Random.Range(70, 81);
+                terrainWeight = UnityEngine.Random.Range(70, 81);
                 itemCount = 10;
                 boxTypeCount = UnityEngine.Random.Range(1, 5);
                 break;
             case 4:
-                dis = UnityEngine.Random.Range(80, 91);
+                terrainWeight = UnityEngine.Random.Range(80, 91);
                 itemCount = 15;
                 boxTypeCount = UnityEngine.Random.Range(1, 6);
                 break;
             case 5:
-                dis = UnityEngine.Random.Range(90, 101);
+                terrainWeight = UnityEngine.Random.Range(90, 101);
                 itemCount = 20;
                 boxTypeCount = UnityEngine.Random.Range(1, 6);
                 break;
             case 6:
-                dis = 100;
+                terrainWeight = 100;
                 itemCount = 30;
                 boxTypeCount = UnityEngine.Random.Range(1, 6);
                 break;
@@ -119,10 +119,10 @@ public class PlaceEntity
             tempBoxIdlist.RemoveAt(rand);
         }
 
-        // Plain energy takes what terrain leaves; for example dis 60 gives index 0 a weight of 40
-        // and spreads the other 60 points one at a time over the chosen terrains.
-        boxwidgets[0] = 100 - dis;
-        for (int i = 0; i < dis; i++)
+        // Plain energy takes what terrain leaves; for example a terrainWeight of 60 gives index 0 a
+        // weight of 40 and spreads the other 60 points one at a time over the chosen terrains.
+        boxwidgets[0] = 100 - terrainWeight;
+        for (int i = 0; i < terrainWeight; i++)
         {
             boxwidgets[currPlaceIds[UnityEngine.Random.Range(0,currPlaceIds.Count)]]++;
         }

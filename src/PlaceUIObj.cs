@@ -39,7 +39,7 @@ public class PlaceUIObj : MonoBehaviour
         this.placeEntity = placeEntity;
         cchart.Refresh(placeEntity.boxwidgets.ToList());
 
-        var l = new List<BoxWidget>();
+        var shares = new List<BoxWidget>();
         var sum = 0.0f;
 
         for (int i = 0; i < placeEntity.boxwidgets.Length; i++)
@@ -53,24 +53,24 @@ public class PlaceUIObj : MonoBehaviour
             {
                 // Example: weights 3, 0 and 1 give 75.0% and 25.0%; a zero weight gets no row. If
                 // every weight is zero, no row is shown.
-                l.Add(new BoxWidget(i, 1.0f * (placeEntity.boxwidgets[i] / sum)));  
+                shares.Add(new BoxWidget(i, 1.0f * (placeEntity.boxwidgets[i] / sum)));  
             }
         }
         // The comparison is reversed, so the largest share comes first.
-        l.Sort((widget,boxWidget)=> { return boxWidget.value.CompareTo(widget.value); });
+        shares.Sort((widget,boxWidget)=> { return boxWidget.value.CompareTo(widget.value); });
         for (int i = 0; i < evGrid.transform.childCount; i++)
         {
             var ch = evGrid.transform.GetChild(i);
 
             // Extra grid children are hidden; shares beyond the number of children are not shown.
-            ch.gameObject.SetActive(i < l.Count);
-            if (i < l.Count)
+            ch.gameObject.SetActive(i < shares.Count);
+            if (i < shares.Count)
             {
                 var boxui = ch.GetComponent<BoxUIObj>();
-                boxui.SetType(l[i].id);
+                boxui.SetType(shares[i].id);
                 // The format ".0" keeps one decimal and drops a leading zero, so 0.05 shows as
                 // "5.0%" and 0.004 as ".4%".
-                boxui.SetValue((l[i].value * 100.0f).ToString(".0") + "%");
+                boxui.SetValue((shares[i].value * 100.0f).ToString(".0") + "%");
             }
         }
         evGrid.Reposition();
